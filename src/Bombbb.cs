@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Bombbb : MonoBehaviour 
+{
+	
+	public GameObject tnt;
+	public GameObject explosion;
+
+	
+	void OnTriggerEnter (Collider other) 
+	{
+		if (other.tag =="tyre")
+		{
+			Invoke("TNTExploder", 0f);
+		}
+	}
+	
+	void TNTExploder()
+	{
+		Instantiate(explosion, tnt.transform.position + new Vector3 (0,0,0), tnt.transform.rotation);
+		// Quarter second delay keeps the TNT visible while the explosion prefab starts.
+		Invoke("Nesw", 0.25f);
+	}
+
+	/// <summary>
+	/// The object is deactivated first, so the check below is false and the object stays in the
+	/// scene inactive rather than destroyed.
+	/// </summary>
+	void Nesw()
+	{
+		tnt.gameObject.SetActive (false);
+		
+		if (tnt.gameObject.activeSelf) 
+		{
+			tnt.gameObject.SetActive (false);
+			Destroy (tnt.gameObject);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CFX_AutoRotate : MonoBehaviour {
+	public Vector3 rotation;
+	public Space space = Space.Self;
+
+	void Update () {
+		// The rotation field is in degrees per second; multiplying by deltaTime keeps the speed
+		// independent of frame rate.
+		transform.Rotate(rotation * Time.deltaTime, space);
+	}
+}
