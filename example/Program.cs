@@ -19,7 +19,7 @@ foreach (var item in args.Skip(1))
 		Level.Rider.SendMessage(item);
 	else if (item == "EnebalerMainCamera")
 		Level.Intro.SendMessage(item);
-	else if (typeof(BodyTrigger).Assembly.GetType(item) != null)
+	else if (new[] { "Bombbb", "BrakeTutorialEnable", "BrakeTutorialDisable", "CameraAngleChanger", "CameraAngleChangeNormal" }.Contains(item))
 	{
 		Level.ScriptZone(item);
 		Level.Touch();
