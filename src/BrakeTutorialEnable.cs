@@ -19,7 +19,6 @@ public class BrakeTutorialEnable : MonoBehaviour
 			{
 				hurdles[i].SetActive(true);
 			}	
-			PlayerPrefs.SetInt("TutorialBrake",1);
 		}
 		else
 		{
@@ -38,6 +37,7 @@ public class BrakeTutorialEnable : MonoBehaviour
 		if (other.gameObject.tag == "Player")
 		{
 			GameManager.instance.EnableBrakeTutorialControls();
+			PlayerPrefs.SetInt("TutorialBrake",1);
 
 			isBrakeTutorialEnable = true;
 			// Stops the rear wheel so the bike does not roll on while the game is paused.

@@ -179,6 +179,8 @@ public class JobTests
 	{
 		PlayerPrefs.SetInt("TutorialBrake", 0);
 		Load(8);
+		ScriptZone("BrakeTutorialEnable");
+		Load(8);
 		var body = Bike.body;
 		ScriptZone("BrakeTutorialEnable");
 		Touch();
