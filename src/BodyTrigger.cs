@@ -20,7 +20,6 @@ public class BodyTrigger : MonoBehaviour
 	[HideInInspector]public AudioSource oohCrowdSC;
 
 	Material tubeOpeque;
-	bool nextLevel;
 	public bool isZoomCamera;
 	GameObject FireWork;
 
@@ -32,7 +31,7 @@ public class BodyTrigger : MonoBehaviour
 				MainCameraaLayers = GameObject.Find ("Main Camera").GetComponent<Animator> ();	
 			}
 		} 
-		catch (System.Exception ex) {
+		catch (System.Exception) {
 			
 		}
 
@@ -74,7 +73,7 @@ public class BodyTrigger : MonoBehaviour
 			if (MainCameraaLayers != null) {
 				MainCameraaLayers.SetLayerWeight (1, 1f);
 			}
-		} catch (System.Exception ex) {
+		} catch (System.Exception) {
 			
 		}
 	}
@@ -141,13 +140,13 @@ public class BodyTrigger : MonoBehaviour
 				if (MainMenu.CurrentLevel == 23 || MainMenu.CurrentLevel == 10) {
 					try {
 						EnableSeeSaw.ins.EnableSeeSawFunction();
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 				}
 
 
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 		}
@@ -208,7 +207,7 @@ public class BodyTrigger : MonoBehaviour
 				// Arguments are magnitude 1, roughness 3, no fade-in and a 5 second fade-out.
 				EZCameraShake.CameraShaker.Instance.ShakeOnce(1f, 3f, 0f, 5f);
 
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 		}
@@ -218,7 +217,7 @@ public class BodyTrigger : MonoBehaviour
 				obj.transform.parent.GetChild(0).GetComponent<Rigidbody>().isKinematic = true;
 				obj.transform.parent.GetChild(0).GetComponent<torque>().enabled=false;
 				obj.transform.parent.GetChild(0).GetComponent<Rigidbody>().isKinematic = false;
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 		}
@@ -253,7 +252,7 @@ public class BodyTrigger : MonoBehaviour
 		{
 			try {
 				GameManager.instance.mainCamera.GetComponent<Animator>().SetBool("cam", true);
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 
@@ -261,7 +260,7 @@ public class BodyTrigger : MonoBehaviour
 				if (MainCameraaLayers != null) {
 					MainCameraaLayers.SetLayerWeight (1, 0f);
 				}
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 			
@@ -272,7 +271,7 @@ public class BodyTrigger : MonoBehaviour
 				if (obj.gameObject.GetComponent<AudioSource>() != null) {
 					obj.gameObject.GetComponent<AudioSource>().Play();
 				}
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 
@@ -288,7 +287,7 @@ public class BodyTrigger : MonoBehaviour
 			try {
 				obj.gameObject.GetComponent<BoxCollider>().enabled = false;
 				EZCameraShake.CameraShaker.Instance.ShakeOnce(1f, 2f, 0f, 5f);
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 			try {
@@ -298,7 +297,7 @@ public class BodyTrigger : MonoBehaviour
 					obj.gameObject.AddComponent<Rigidbody>().mass = 1000;
 					obj.gameObject.GetComponent<Rigidbody>().AddForce(-Vector3.up * 10000, ForceMode.Impulse);
 				}
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 		}
@@ -321,13 +320,13 @@ public class BodyTrigger : MonoBehaviour
 						Destroy(cont.leftFoot);
 						Destroy(cont.rightFoot);
 						Destroy(cont.hips);
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 
 					try {
 						Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Motorcycle"), LayerMask.NameToLayer("Ragdoll"), false);
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 
@@ -341,7 +340,7 @@ public class BodyTrigger : MonoBehaviour
 						Motorcycle_Controller.isControllable = false;
 						Motorcycle_Controller.crashed = true;
 						GameManager.instance.HUDPanel.SetActive(false);
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 
@@ -353,7 +352,7 @@ public class BodyTrigger : MonoBehaviour
 						} else {
 							GameManager.instance.CheckLevelFail();
 						}
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 
@@ -361,12 +360,12 @@ public class BodyTrigger : MonoBehaviour
 						bonesCrackSC.Play ();
 						hitSC.Play ();
 						oohCrowdSC.Play ();
-					} catch (System.Exception ex) {
+					} catch (System.Exception) {
 						
 					}
 				}
 			}
-			catch (System.Exception ex)
+			catch (System.Exception)
 			{
 				
 			}
@@ -383,7 +382,7 @@ public class BodyTrigger : MonoBehaviour
 		{
 			try {
 				GameManager.instance.mainCamera.GetComponent<Animator>().SetBool("cam", false);
-			} catch (System.Exception ex) {
+			} catch (System.Exception) {
 				
 			}
 		}
@@ -460,7 +459,7 @@ public class BodyTrigger : MonoBehaviour
 	{
 		try {
 			GameManager.instance.levelFailed();
-		} catch (System.Exception ex) {
+		} catch (System.Exception) {
 			
 		}
 	}
@@ -493,7 +492,7 @@ public class BodyTrigger : MonoBehaviour
 			GameManager.instance.levelComplete();		
 			FireWork.SetActive(false);
 
-		} catch (System.Exception ex) {
+		} catch (System.Exception) {
 			
 		}
 	}
