@@ -86,7 +86,7 @@ public class BodyTrigger : MonoBehaviour
 		cont.rearWheel.angularVelocity = Vector3.zero;
 	}
 
-	void stopsss()
+	void stopBike()
 	{
 		// Heavy, high-drag body settles the bike quickly once the finish line is crossed.
 		Motorcycle_Controller.instance.body.mass   = 15f;
@@ -100,7 +100,7 @@ public class BodyTrigger : MonoBehaviour
 		if (obj.gameObject.CompareTag("Complete"))
 		{
 			finish = true;
-			stopsss();
+			stopBike();
 
 			GameManager.instance.HUDPanel.SetActive(false);
 
@@ -198,8 +198,8 @@ public class BodyTrigger : MonoBehaviour
 		else if (obj.CompareTag("rotater"))
 		{
 			try {
-				foreach (Transform cat in obj.transform) {
-					cat.GetComponent<torque>().enabled=true;
+				foreach (Transform child in obj.transform) {
+					child.GetComponent<torque>().enabled=true;
 				}
 
 				obj.transform.GetComponent<BoxCollider>().enabled=false;

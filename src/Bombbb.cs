@@ -19,14 +19,14 @@ public class Bombbb : MonoBehaviour
 	{
 		Instantiate(explosion, tnt.transform.position + new Vector3 (0,0,0), tnt.transform.rotation);
 		// Quarter second delay keeps the TNT visible while the explosion prefab starts.
-		Invoke("Nesw", 0.25f);
+		Invoke("HideTNT", 0.25f);
 	}
 
 	/// <summary>
 	/// The object is deactivated first, so the check below is false and the object stays in the
 	/// scene inactive rather than destroyed.
 	/// </summary>
-	void Nesw()
+	void HideTNT()
 	{
 		tnt.gameObject.SetActive (false);
 		
