@@ -116,7 +116,7 @@ public class BodyTrigger : MonoBehaviour
 			// the end camera pose.
 			obj.transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
 			FireWork = obj.transform.GetChild(0).GetChild(0).gameObject;
-			GameManager.instance.completeCamPos = obj.transform.GetChild(1).transform;
+			GameManager.instance.completeCamPos = obj.transform.GetChild(1);
 
 			GameManager.instance.CompleteSound.Play();
 			GameManager.instance.FireWorkSound.Play();
@@ -164,7 +164,7 @@ public class BodyTrigger : MonoBehaviour
 		{
 			// Opaque material is kept so OnTriggerExit can restore it; with tubes nested or
 			// overlapping, only the last one is remembered.
-			tubeOpeque = (obj.GetComponent<MeshRenderer>().material);
+			tubeOpeque = obj.GetComponent<MeshRenderer>().material;
 			obj.GetComponent<MeshRenderer>().material = GameManager.instance.tubeTransparent;
 		}
 		else if (obj.CompareTag("tutorial"))
@@ -202,7 +202,7 @@ public class BodyTrigger : MonoBehaviour
 					child.GetComponent<torque>().enabled=true;
 				}
 
-				obj.transform.GetComponent<BoxCollider>().enabled=false;
+				obj.GetComponent<BoxCollider>().enabled=false;
 
 				// Arguments are magnitude 1, roughness 3, no fade-in and a 5 second fade-out.
 				EZCameraShake.CameraShaker.Instance.ShakeOnce(1f, 3f, 0f, 5f);
@@ -480,8 +480,8 @@ public class BodyTrigger : MonoBehaviour
 		// the camera into the finish pose.
 		if (finish) {
 			GameManager.instance.mainCamera.GetComponent<Animator>().enabled = false;
-			GameManager.instance.mainCamera.transform.GetChild(0).transform.position = Vector3.Lerp (GameManager.instance.mainCamera.transform.GetChild(0).transform.position, GameManager.instance.completeCamPos.position, Time.deltaTime * 2);
-			GameManager.instance.mainCamera.transform.GetChild(0).transform.rotation = Quaternion.Lerp (GameManager.instance.mainCamera.transform.GetChild(0).transform.rotation, GameManager.instance.completeCamPos.rotation, Time.deltaTime * 2);
+			GameManager.instance.mainCamera.transform.GetChild(0).position = Vector3.Lerp (GameManager.instance.mainCamera.transform.GetChild(0).position, GameManager.instance.completeCamPos.position, Time.deltaTime * 2);
+			GameManager.instance.mainCamera.transform.GetChild(0).rotation = Quaternion.Lerp (GameManager.instance.mainCamera.transform.GetChild(0).rotation, GameManager.instance.completeCamPos.rotation, Time.deltaTime * 2);
 		}
 	}
 	

@@ -17,7 +17,7 @@ public class Bombbb : MonoBehaviour
 	
 	void TNTExploder()
 	{
-		Instantiate(explosion, tnt.transform.position + new Vector3 (0,0,0), tnt.transform.rotation);
+		Instantiate(explosion, tnt.transform.position, tnt.transform.rotation);
 		// Quarter second delay keeps the TNT visible while the explosion prefab starts.
 		Invoke("HideTNT", 0.25f);
 	}
@@ -28,12 +28,12 @@ public class Bombbb : MonoBehaviour
 	/// </summary>
 	void HideTNT()
 	{
-		tnt.gameObject.SetActive (false);
+		tnt.SetActive (false);
 		
-		if (tnt.gameObject.activeSelf) 
+		if (tnt.activeSelf) 
 		{
-			tnt.gameObject.SetActive (false);
-			Destroy (tnt.gameObject);
+			tnt.SetActive (false);
+			Destroy (tnt);
 		}
 	}
 }

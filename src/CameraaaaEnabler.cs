@@ -12,14 +12,14 @@ public class CameraaaaEnabler : MonoBehaviour
 
 		// The main camera stays off during the intro; when respawning, the intro is skipped and
 		// the camera turns on at once.
-		cameraaaaa.transform.GetChild (0).transform.GetChild (0).GetComponent<Camera> ().enabled = false;
+		cameraaaaa.transform.GetChild (0).GetChild (0).GetComponent<Camera> ().enabled = false;
 		animms.enabled = false;
 
 		if(GameManager.isRespawn)
 		{
 			gameObject.SetActive(false);
 			cameraaaaa.SetActive(true);
-			cameraaaaa.transform.GetChild(0).transform.GetChild(0).GetComponent<Camera>().enabled = true;
+			cameraaaaa.transform.GetChild(0).GetChild(0).GetComponent<Camera>().enabled = true;
 		}
 	}
 
@@ -30,7 +30,7 @@ public class CameraaaaEnabler : MonoBehaviour
 	public void EnebalerMainCamera()
 	{
 		cameraaaaa.SetActive(true);
-		cameraaaaa.transform.GetChild(0).transform.GetChild(0).GetComponent<Camera> ().enabled = true;
+		cameraaaaa.transform.GetChild(0).GetChild(0).GetComponent<Camera> ().enabled = true;
 		gameObject.SetActive(false);
 		animms.enabled = true;
 	}
